@@ -1,0 +1,36 @@
+using UnityEngine;
+
+public class ShowLeaderboard : MonoBehaviour
+{
+   private static System.Action<bool> AuthenticateLeaders = (bool success) => {
+        // Same "gplay" convention as ShowAchievements: 1 success, 2 failure.
+        if(success==false){PlayerPrefs.SetInt("gplay",2);}else{PlayerPrefs.SetInt("gplay",1);}
+    };
+
+    // Use this for initialization
+    void Start()
+    {
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+
+    }
+
+
+    public void OnMouseDown()
+    {
+        GooglePlayGames.PlayGamesPlatform.Activate();
+        Social.localUser.Authenticate(AuthenticateLeaders);
+        Social.ShowLeaderboardUI();
+    }
+
+    public void ShowMalignityBoard()
+    {
+        GooglePlayGames.PlayGamesPlatform.Activate();
+        Social.localUser.Authenticate(AuthenticateLeaders);
+        // Opens one specific leaderboard instead of the list of all boards.
+        GooglePlayGames.PlayGamesPlatform.Instance.ShowLeaderboardUI("YOUR_LEADERBOARD_ID");
+    }
+}

@@ -1,0 +1,20 @@
+using System;
+using UnityEngine;
+
+[Serializable]
+public partial class navigation : global::UnityEngine.MonoBehaviour
+{
+    public void Start()
+    {
+    }
+
+    public void Update()
+    {
+        // Re-sent every frame so the agent follows the target while it moves.
+        nav.destination = target.position;
+    }
+
+    public void Main()
+    {
+    }
+}
