@@ -67,6 +67,7 @@ public class EventManager : MonoBehaviour {
 			// at its first event.
 			if(dm.Cthulhu.lastEventAge != dm.Cthulhu.age){
 				dm.Cthulhu.currentStory = 0;
+				dm.Cthulhu.lastEventAge = dm.Cthulhu.age;
 				dm.Cthulhu.Save();
 				InitStoryOrder();
 			}

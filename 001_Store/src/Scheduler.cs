@@ -192,7 +192,7 @@ public class Scheduler : MonoBehaviour {
 
         dm.Cthulhu.Save();
 
-        DataProcessed();
+        DataProcessed?.Invoke();
 
         // Runs this method again in one second. The loop starts when DataManager.Loaded fires.
         Invoke("CheckCurrentEvents", 1f);

@@ -4,6 +4,9 @@ using UnityEngine;
 [Serializable]
 public partial class navigation : global::UnityEngine.MonoBehaviour
 {
+    public NavMeshAgent nav;
+    public Transform target;
+
     public void Start()
     {
     }
