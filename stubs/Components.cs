@@ -27,7 +27,6 @@ namespace UnityEngine
         [NonSerialized] readonly Dictionary<string, AnimationState> states = new Dictionary<string, AnimationState>();
 
         public AnimationState this[string name] => states.TryGetValue(name, out var s) ? s : states[name] = new AnimationState { name = name };
-        public bool isPlaying => states.Values.Any(s => s.playing);
         public IEnumerable<string> Playing => states.Values.Where(s => s.playing).Select(s => s.name);
 
         public void Play()

@@ -258,7 +258,7 @@ namespace UnityEngine
             return root;
         }
 
-        internal static IEnumerable<GameObject> Tree(GameObject root) =>
+        static IEnumerable<GameObject> Tree(GameObject root) =>
             new[] { root }.Concat(root.transform.children.SelectMany(c => Tree(c.gameObject)));
 
         internal static void Build(Action build)

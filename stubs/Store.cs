@@ -9,12 +9,8 @@ namespace Soomla.Store
 {
     public interface IStoreAssets
     {
-        int GetVersion();
         VirtualCurrency[] GetCurrencies();
-        VirtualGood[] GetGoods();
         VirtualCurrencyPack[] GetCurrencyPacks();
-        VirtualCategory[] GetCategories();
-        NonConsumableItem[] GetNonConsumableItems();
     }
 
     public class VirtualItem
