@@ -5,8 +5,8 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
 /// <summary>
-/// The scenes, built in code as ../shared/scenes.md lists them, with the values a person would set
-/// in the editor.
+/// The game's scenes (cthulhu, intro, feed, fun, heal, neconomicon, death and navigation), built in
+/// code with the values a person would set in the editor.
 /// </summary>
 public static class Scenes
 {

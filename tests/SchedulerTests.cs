@@ -51,6 +51,20 @@ public class SchedulerTests : GameTest
     }
 
     [Fact]
+    public void AnEventThatFellDueWhileAwayIsMissedAndATapGoesOn()
+    {
+        Saved(pet => pet.eventTimestamp = DateTime.Now.Ticks - 600 * Second);
+        StartMain();
+        Assert.False(Shown("EventPanel"));
+        Assert.StartsWith("Cthulhu looks angry", Label("ResultText"));
+        Assert.Equal("10", Label("MalignityNr"));
+        Wait(1.2);
+        Player.Touch(500, 500, 500, 500);
+        Assert.False(Shown("ResultPanel"));
+        Assert.True(Pet.eventTimestamp > DateTime.Now.Ticks);
+    }
+
+    [Fact]
     public void TheRatingPromptOpensTheStorePage()
     {
         Saved(pet => { pet.eventTimestamp = DateTime.Now.Ticks + 3600 * Second; pet.ratingTimestamp = DateTime.Now.Ticks - Second; });

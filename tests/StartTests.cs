@@ -96,5 +96,9 @@ public class StartTests : GameTest
         Player.Touch(500, 500, 500, 500);
         Assert.Equal(2, PlayerPrefs.GetInt("tutorial"));
         Assert.True(Shown("TopBar") && Printed("sound: loop (loop)") && Printed("play games: sign-in ok"));
+
+        OpenEvent();
+        Tap("Choice1");
+        Assert.Equal("The fisherman rows home screaming, and Cthulhu giggles bubbles.", Label("ResultText"));
     }
 }

@@ -63,7 +63,7 @@ public class Scheduler : MonoBehaviour {
         if (diffS > 0 && dm.Cthulhu.age < 3 && dm.Cthulhu.lastEventAge == dm.Cthulhu.age)
         {
             // If we are here, the event has started while we were away or app was backgrounded
-            EventStarts();
+            if (diffS > returnInSeconds) { EventMissed(); } else { EventStarts(); }
             CreateNewEvent();
         }
 

@@ -316,6 +316,11 @@ public class Tutorial : MonoBehaviour {
             resultIcons[0].sprite = (Sprite)Resources.Load("Textures/malignity_plus", typeof(Sprite));
             resultIcons[1].enabled = false;
             resultIcons[2].enabled = false;
+            // The tutorial's answer is taken, so each button gets its own row back for story events.
+            for (int i = 0; i < choiceButtons.Length; i++)
+            {
+                choiceButtons[i].GetComponent<EventChoice>().choiceNr = i;
+            }
             
             // The increase scales with dm.Cthulhu.shuffle and is saved straight away, so it
             // survives if the app closes before the tutorial ends.
