@@ -11,7 +11,7 @@ public class EventTests : GameTest
     const string Story =
         "Title,Pay,20,100,paid,0,0,0,0,0,0,,,,,,,\n" +
         "Story,Risky,0,-1,won,0,0,0,0,0,0,failed,0,-30,50,-200,0,0\n" +
-        ",Sure,0,100,gained,0,50,0,0,50,10,,,,,,,\n" +
+        ",Sure,0,100,gained,0,50,0,0,50,-50,,,,,,,\n" +
         ",Deadly,0,100,The end,0,-200,0,0,0,0,,,,,,,\n";
 
     void StartWithStory()
@@ -28,6 +28,7 @@ public class EventTests : GameTest
     public void ANewPetsFirstEventComesOnTimeAndAChoiceChangesTheValues()
     {
         StartMain("Scheduler.minSeconds=1", "Scheduler.maxSeconds=2");
+        Tap("Cthulhu");
         WaitFor(() => Shown("EventPanel"), 4);
         Assert.StartsWith("A fisherman's boat drifts", Label("StoryText"));
         Assert.Equal(("Scare him away!", "", "20"), (Label("Choice1Text"), Label("Cost1"), Label("Cost3")));
@@ -39,6 +40,7 @@ public class EventTests : GameTest
         Wait(1.2);
         Player.Touch(500, 500, 500, 500);
         Assert.False(Shown("ResultPanel"));
+        Assert.True(GameObject.Find("ClothesButton").GetComponent<Button>().interactable);
     }
 
     [Fact]
@@ -64,7 +66,7 @@ public class EventTests : GameTest
         OpenEvent();
         Tap("Choice3");
         Assert.Equal("gained", Label("ResultText"));
-        Assert.Equal((100, 100, 40), (Pet.Life, Pet.Curiosity, Pet.GetCoins()));
+        Assert.Equal((100, 100, 0), (Pet.Life, Pet.Curiosity, Pet.GetCoins()));
     }
 
     [Fact]

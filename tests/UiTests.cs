@@ -110,6 +110,7 @@ public class UiTests : GameTest
         var (outline, letter) = (letters[0].GetComponent<Text>(), letters[1].GetComponent<Text>());
         Assert.Equal(("C", Color.white.r, Color.black.r), (letter.text, letter.color.r, outline.color.r));
         Assert.Equal((-600f, -601f), (letter.transform.localPosition.y, outline.transform.localPosition.y));
+        Assert.Equal(letter.transform.localPosition.x - 1, outline.transform.localPosition.x, 3);
         Wait(1);
         Assert.Contains("float_out", letter.GetComponent<Animation>().Playing);
         Assert.True(letter.GetComponent<Animation>()["fade_in"].speed < 0);

@@ -46,7 +46,7 @@ public class CreateFloatingText {
 			texts[i*2].text = myText[i].ToString();
 			// The offset of one unit in x and y against the letter lets the black copy show around
 			// the edges like an outline.
-			texts [i*2].GetComponent<RectTransform>().anchoredPosition = new Vector3 (((i*60*textSize) - (61*textSize *(myText.Length-1)/2)), -201, 0);		//shift into the middle
+			texts [i*2].GetComponent<RectTransform>().anchoredPosition = new Vector3 (((i*60*textSize) - (60*textSize *(myText.Length-1)/2)) - 1, -201, 0);		//shift into the middle
 			texts [i*2].transform.localScale = new Vector3 (textSize, textSize, 0);
 		}
 

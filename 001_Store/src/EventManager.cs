@@ -184,11 +184,11 @@ public class EventManager : MonoBehaviour {
 		
 		// decide if the action is succesful or not
 		int.TryParse(resultStr[whichChoice, whichStory*18+3], out risk);
-		// Risk is the success chance in percent; 100 or more always succeeds, and a roll above
-		// risk picks the failure block.
+		// Risk is the success chance in percent; 100 or more always succeeds, and a roll of risk
+		// or above picks the failure block.
 		if(risk < 100){
 			int rand = UnityEngine.Random.Range(0, 100);
-			if(rand > risk){
+			if(rand >= risk){
 				resultNum = 1;
 			}
 		}
@@ -309,7 +309,7 @@ public class EventManager : MonoBehaviour {
 		dm.Cthulhu.DisableOldGold();
 		dm.Cthulhu.ChangeCoins(attrAdd * dm.Cthulhu.shuffle);
 		if(dm.Cthulhu.GetCoins() < 0){
-			dm.Cthulhu.ChangeCoins(0);
+			dm.Cthulhu.ChangeCoins(-dm.Cthulhu.GetCoins() * dm.Cthulhu.shuffle);
 		}
 		if(attrAdd != 0){
 			resultIcons[currentResultIcon].enabled = true;

@@ -115,8 +115,8 @@ public class Scheduler : MonoBehaviour {
                 dm.Cthulhu.Curiosity = 100;
             }
 
-            // record new Curiosity timestamp if Curiosity has grown
-            if (diffHun / secondsToCuriosity > 0) { dm.Cthulhu.curiosityTimestamp = System.DateTime.Now.Ticks; }       
+            // record new Curiosity timestamp if Curiosity has grown, which leaves diffHun at or below 0
+            if (diffHun <= 0) { dm.Cthulhu.curiosityTimestamp = System.DateTime.Now.Ticks; }       
 
             // Save current time
             dm.Cthulhu.lastLoginTimestamp = System.DateTime.Now.Ticks;

@@ -108,6 +108,7 @@ public class Share : MonoBehaviour
         screenTexture.ReadPixels(new Rect(0f, 0f, Screen.width, Screen.height), 0, 0);
         screenTexture.Apply();
         byte[] dataToSave = screenTexture.EncodeToPNG();
+        Destroy(screenTexture);
         // The file name has second resolution, so two shots in the same second overwrite each
         // other.
         string destination = Path.Combine(Application.persistentDataPath, System.DateTime.Now.ToString("yyyy-MM-dd-HHmmss") + ".png");
@@ -125,8 +126,7 @@ public class Share : MonoBehaviour
                 intentObject.Call<AndroidJavaObject>("putExtra", intentClass.GetStatic<string>("EXTRA_STREAM"), uriObject);
                 intentObject.Call<AndroidJavaObject>("putExtra", intentClass.GetStatic<string>("EXTRA_TEXT"), "Your very own Cthulhu! Download: https://play.google.com/store/apps/details?id=com.torteren.cthulhu");
 
-                // The type says JPEG although the saved file is PNG.
-                intentObject.Call<AndroidJavaObject>("setType", "image/jpeg");
+                intentObject.Call<AndroidJavaObject>("setType", "image/png");
                 AndroidJavaClass unity = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
                 AndroidJavaObject currentActivity = unity.GetStatic<AndroidJavaObject>("currentActivity");
                 currentActivity.Call("startActivity", intentObject);

@@ -23,8 +23,7 @@ public class ShowAchievements : MonoBehaviour
     {
         // Makes Google Play Games the Social backend before signing in.
         GooglePlayGames.PlayGamesPlatform.Activate();
-        Social.localUser.Authenticate(AuthenticateAchievements);
-        // Called right after starting authentication, without waiting for its callback.
-        Social.ShowAchievementsUI();
+        // The UI is asked for once sign-in has answered.
+        Social.localUser.Authenticate((bool success) => { AuthenticateAchievements(success); Social.ShowAchievementsUI(); });
     }
 }

@@ -22,15 +22,13 @@ public class ShowLeaderboard : MonoBehaviour
     public void OnMouseDown()
     {
         GooglePlayGames.PlayGamesPlatform.Activate();
-        Social.localUser.Authenticate(AuthenticateLeaders);
-        Social.ShowLeaderboardUI();
+        Social.localUser.Authenticate((bool success) => { AuthenticateLeaders(success); Social.ShowLeaderboardUI(); });
     }
 
     public void ShowMalignityBoard()
     {
         GooglePlayGames.PlayGamesPlatform.Activate();
-        Social.localUser.Authenticate(AuthenticateLeaders);
-        // Opens one specific leaderboard instead of the list of all boards.
-        GooglePlayGames.PlayGamesPlatform.Instance.ShowLeaderboardUI("YOUR_LEADERBOARD_ID");
+        // Opens one specific leaderboard instead of the list of all boards, once sign-in has answered.
+        Social.localUser.Authenticate((bool success) => { AuthenticateLeaders(success); GooglePlayGames.PlayGamesPlatform.Instance.ShowLeaderboardUI("YOUR_LEADERBOARD_ID"); });
     }
 }

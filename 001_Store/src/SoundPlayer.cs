@@ -50,7 +50,8 @@ public class SoundPlayer : ScriptableObject
 
     public void DestroySound()
     {
-        if (PlayerPrefs.GetInt("sound") == 2)
+        // Init made the sound object only if sound was on then, whatever the setting is now.
+        if (sfxOBJ != null)
         {
 
             Destroy(sfxOBJ);

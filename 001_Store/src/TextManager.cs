@@ -104,11 +104,13 @@ public class TextManager : MonoBehaviour {
     public void ChangeDisplays()
     {
         // The bubbles are collapsed at once, without the close animation, and bubblesShown is
-        // reset so the next click after the event opens them again.
+        // reset so the next click after the event opens them again; the buttons they disabled
+        // are enabled again.
         hideBubbles();
         hideOrange(false);
         EventPanel.SetActive(true);
         bubblesShown = false;
+        ActivateButtons();
         eventShown = true;
     }
     // Hide status bubbles

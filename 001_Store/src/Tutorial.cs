@@ -72,7 +72,8 @@ public class Tutorial : MonoBehaviour {
             eyeLids[1].SetActive(true);
             Zzzz.SetActive(true);
             
-            RegisterEvents();
+            // WakeUp drops this second choice subscription once he is awake.
+            EventChoice.ChoiceMade += TutChoiceMade;
         }
         if (PlayerPrefs.GetInt("tutorial") == 1)
         {
@@ -449,9 +450,10 @@ public class Tutorial : MonoBehaviour {
 
     void Update()
     {
-        // tabNr picks the step a tap leads to: 0 goes to HideMood, 1 goes to ShowDiagrams. The
-        // check for 1 comes before the check for 0 and its increment, so one tap never runs both
-        // steps.
+        // tabNr picks the step a tap leads to: 0 goes to HideScaleText while the scale panel is
+        // open and to HideMood after it, 1 goes to ShowDiagrams. The check for 1 comes before the
+        // check for 0 and its increment, and only the first touch counts, so one tap never runs
+        // two steps.
         if (waitForTab)
         {
             foreach (Touch touch in Input.touches)
@@ -463,11 +465,16 @@ public class Tutorial : MonoBehaviour {
                     ShowDiagrams();
                 }
 
-                if (tabNr == 0)
+                if (tabNr == 0 && scalePanel.activeSelf)
+                {
+                    HideScaleText();
+                }
+                else if (tabNr == 0)
                 {
                     HideMood();
                     tabNr++;
                 }
+                break;
             }
         }
     }   
