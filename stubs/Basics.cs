@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine's static services (not here): time, input, screen, application,
-// PlayerPrefs kept in a file of the data folder, Resources read from 001_Store/Resources, and the
-// engine's Mathf and Random.
+// PlayerPrefs kept in a file of the data folder, Resources read from Assembly-CSharp/Resources, and
+// the engine's Mathf and Random.
 using System;
 using System.Collections.Generic;
 using System.IO;
