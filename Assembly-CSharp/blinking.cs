@@ -2,7 +2,7 @@ using System;
 using UnityEngine;
 
 [Serializable]
-public partial class blinking : global::UnityEngine.MonoBehaviour
+public partial class blinking : MonoBehaviour
 {
     public GameObject[] eyeLids;
     public float minWait = 2f;

@@ -2,7 +2,7 @@ using System;
 using UnityEngine;
 
 [Serializable]
-public partial class navigation : global::UnityEngine.MonoBehaviour
+public partial class navigation : MonoBehaviour
 {
     public NavMeshAgent nav;
     public Transform target;
