@@ -58,8 +58,8 @@ public class Share : MonoBehaviour
         Image camButton=GetComponent<Image>();
         camButton.sprite=camImage;
         // Full alpha undoes the transparent button set in SharePic.
-        Vector4 hidden=new Vector4(1f,1f,1f,1f);
-        camButton.color=hidden;
+        Vector4 shown=new Vector4(1f,1f,1f,1f);
+        camButton.color=shown;
         GameObject.Find("Baby_2").GetComponent<CapsuleCollider>().enabled=true;
         cancelShareBtn.SetActive(false);
         setupDone=false;
@@ -143,8 +143,8 @@ public class Share : MonoBehaviour
         inputField.SetActive(false);
         Image camButton=GetComponent<Image>();
         camButton.sprite=camImage;
-        Vector4 hidden=new Vector4(1f,1f,1f,1f);
-        camButton.color=hidden;
+        Vector4 shown=new Vector4(1f,1f,1f,1f);
+        camButton.color=shown;
         GameObject.Find("Baby_2").GetComponent<CapsuleCollider>().enabled=true;
         watermark.gameObject.SetActive(false);
         setupDone=false;

@@ -230,8 +230,8 @@ public class Tutorial : MonoBehaviour {
         moodBar.transform.parent.GetComponent<Animation>().Play("mood_open");
         moodFrame.GetComponent<Animation>().Play("mood_open");
         // Puts the bar at its starting offset before the fill animation plays.
-        Vector3 localScale = new Vector3(-23.7f, 0f, 0f);
-        moodBar.transform.localPosition = localScale;
+        Vector3 startPosition = new Vector3(-23.7f, 0f, 0f);
+        moodBar.transform.localPosition = startPosition;
         Vector4 col = new Vector4(1f, 0.93f, 0.21f, 0.75f);
         moodBar.color = col;
         Invoke("FillMood", 1f);

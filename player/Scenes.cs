@@ -1,4 +1,5 @@
 using System;
+using Soomla.Store;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.SceneManagement;
@@ -60,7 +61,7 @@ public static class Scenes
         var payment = dialog.AddComponent<Payment>();
         dialog.AddComponent<IAPEventHandler>();
         Label("Title", dialog, "Get coins");
-        foreach (var (name, id) in new[] { ("Small", "small"), ("Big", "big"), ("Donate", "donate") })
+        foreach (var (name, id) in new[] { ("Small", IAP.SMALL_PACK_PRODUCT_ID), ("Big", IAP.BIG_PACK_PRODUCT_ID), ("Donate", IAP.DONATE_PACK_PRODUCT_ID) })
             Make(name, dialog, true, typeof(GoldPack)).AddComponent<Button>().onClick.AddListener<string>(payment.Buy, id);
         Press(Label("Close", dialog, "Close").gameObject, payment.Close);
         return Engine.Prefab(dialog);
